@@ -88,6 +88,8 @@ using System.Collections.Generic;
          * Modify Unit
          */
         public void TriggerEffect_ModifyUnit() {
+            
+            AddTriggerEffect("Modify Unit");
         }
         
         /// <summary>
@@ -136,7 +138,7 @@ using System.Collections.Generic;
          */
         public void TriggerEffect_PlayerDestroyAllUnits(int playerID) {
             
-            AddTriggerEffect("Player Destroy All Buildings");
+            AddTriggerEffect("Player Destroy All Units");
             SetTriggerEffectParamInt("Player", playerID);
         }
         
