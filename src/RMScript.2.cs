@@ -1,5 +1,10 @@
+using RandomMapBuilder;
+
 public partial class RMScript : RandomMap
 {
+	private bool _bIsRepeat, _bIsElite, _bIsLegendary, _isMapCoop;
+	private int _mainPlayerId, _coopPlayerId;
+
 	//=========================================================================================================
 	// MAIN SETUP
 	//=========================================================================================================
