@@ -47,7 +47,7 @@ public partial class RMScript : RandomMap
 
     private string UtilsCH_GetProto(int playerId, string suffix)
     {
-        return CivNames[_playerCivs[playerId]] + "_" + suffix;
+        return CivNames[GetPlayerCiv(playerId)] + "_" + suffix;
     }
 
     private IEnumerable<string> UtilsCH_GetAllProtos(int playerId)
@@ -89,7 +89,7 @@ public partial class RMScript : RandomMap
      */
     private void UtilsCH_DisableAllCivTech(int playerId)
     {
-        int civ = _playerCivs[playerId];
+        int civ = GetPlayerCiv(playerId);
         foreach (KeyValuePair<string, int> tech in TechTreeId)
         {
             if (!CivNames.Any(other => other.Key != civ && (tech.Key.StartsWith(other.Value) || tech.Key.EndsWith("Civ" + other.Key))))
@@ -113,7 +113,7 @@ public partial class RMScript : RandomMap
 
     private bool UtilsCH_IsCivMatching(int playerId, int civ)
     {
-        return _playerCivs[playerId] == civ;
+        return GetPlayerCiv(playerId) == civ;
     }
 
     private void UtilsCH_UpgradeTech(int playerId, TechLevelSet techs, float seconds)

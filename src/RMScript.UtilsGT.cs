@@ -4,24 +4,16 @@ public partial class RMScript : RandomMap
 {
     // Numbers the triggers that the helpers create, so that each has a name of its own on the map.
     private int _utilsTriggerCount;
-    // Each player's civilization, by player id.
-    private int[] _playerCivs = new int[0];
 
     /** Starts the helpers' state afresh for a new map. */
     private void UtilsGT_PreInit()
     {
         _utilsTriggerCount = 0;
-        _playerCivs = new int[0];
     }
 
-    /** Reads each player's civilization, once the scenario has given the players. */
+    /** The helpers ask the game for the players as they need them, so nothing is set up here. */
     private void UtilsGT_Init()
     {
-        _playerCivs = new int[cNumberPlayers];
-        for (int i = 0; i < cNumberPlayers; i++)
-        {
-            _playerCivs[i] = GetPlayerCiv(i);
-        }
     }
 
     /** A numbered trigger with no condition of its own, so it fires once, as the game starts. */
