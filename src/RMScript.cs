@@ -447,7 +447,9 @@ using System.Collections.Generic;
             string enemyTeams = VariableGet("EnemyTeamID", string.Empty);
             // Any exception inside this block falls back to team 1. That includes a bad number in
             // the list or a failure inside SetupAiEnemy. Teams already set up before the failure
-            // stay set up, so the fallback can run after some real teams.
+            // stay set up, so the fallback can run after some real teams, but never sets up team 1
+            // a second time.
+            bool bFallbackTeamSetUp = false;
             try {
                 if (!string.IsNullOrEmpty(enemyTeams)) {
                     string[] enemyTeamIds = enemyTeams.Split(',');
@@ -459,6 +461,7 @@ using System.Collections.Generic;
                             // fallback below.
                             int enemyTeamId = Convert.ToInt32(enemyTeamIds[i]) - 1; //subtract 1 because it is one off
                             
+                            bFallbackTeamSetUp |= enemyTeamId == 1;
                             SetupAiEnemy(bIsRepeat, bIsElite, bIsLegendary, enemyTeamId);
                         }
                     } else {
@@ -471,7 +474,10 @@ using System.Collections.Generic;
             } catch (Exception) {
                 Info("There wasn't a vaild EnemyTeamID");
                 // The fallback team is already zero-based, so it matches an EnemyTeamID of "2".
-                SetupAiEnemy(bIsRepeat, bIsElite, bIsLegendary, 1);
+                if (!bFallbackTeamSetUp)
+                {
+                    SetupAiEnemy(bIsRepeat, bIsElite, bIsLegendary, 1);
+                }
             }
             
             ModifyGuardians(bIsLegendary);
@@ -598,7 +604,8 @@ using System.Collections.Generic;
                         List<string> militaryRanged = UtilsCH_GetMilitaryByAttackType(i, UnitAttackInfo.Ranged);
                         
                         // This loop starts at 0, unlike the outer one, so a human in slot 0 would
-                        // also get handlers.
+                        // also get handlers. The base cut is made once, with the first human.
+                        bool bBaseCutDone = false;
                         for (int j = 0; j < cNumberPlayers; j++) {
                             if (IsPlayerHuman(j)) {
 
@@ -610,8 +617,11 @@ using System.Collections.Generic;
                                     // Legendary starts enemy DPS at -0.2, and its seven steps
                                     // total 0.1 * 3 + 0.2 * 4 = 1.1. The melee list always passes
                                     // true and the ranged list false.
-                                    UtilsCT_ModifyUnitDPS(i, militaryMelee, -0.2f, -0.2f, -0.2f, -0.2f, true);
-                                    UtilsCT_ModifyUnitDPS(i, militaryRanged, -0.2f, -0.2f, -0.2f, -0.2f, false);
+                                    if (!bBaseCutDone)
+                                    {
+                                        UtilsCT_ModifyUnitDPS(i, militaryMelee, -0.2f, -0.2f, -0.2f, -0.2f, true);
+                                        UtilsCT_ModifyUnitDPS(i, militaryRanged, -0.2f, -0.2f, -0.2f, -0.2f, false);
+                                    }
                                     
                                     UtilsCT_SetDPSPopCheckToggle(0.10f, militaryMelee, i, j, 30, true);
                                     UtilsCT_SetDPSPopCheckToggle(0.10f, militaryMelee, i, j, 40, true);
@@ -640,8 +650,11 @@ using System.Collections.Generic;
                                         dpsHit = -0.5f;
                                     }
                                     
-                                    UtilsCT_ModifyUnitDPS(i, militaryMelee, dpsHit, dpsHit, dpsHit, dpsHit, true);
-                                    UtilsCT_ModifyUnitDPS(i, militaryRanged, dpsHit, dpsHit, dpsHit, dpsHit, false);
+                                    if (!bBaseCutDone)
+                                    {
+                                        UtilsCT_ModifyUnitDPS(i, militaryMelee, dpsHit, dpsHit, dpsHit, dpsHit, true);
+                                        UtilsCT_ModifyUnitDPS(i, militaryRanged, dpsHit, dpsHit, dpsHit, dpsHit, false);
+                                    }
                                     
                                     UtilsCT_SetDPSPopCheckToggle(0.10f, militaryMelee, i, j, 30, true);
                                     UtilsCT_SetDPSPopCheckToggle(0.05f, militaryMelee, i, j, 40, true);
@@ -663,8 +676,11 @@ using System.Collections.Generic;
                                 {
                                     // Easy gets the largest base cut, -0.3. Its four steps begin
                                     // later, at 40, and total 0.1 + 0.05 + 0.05 + 0.1 = 0.3.
-                                    UtilsCT_ModifyUnitDPS(i, militaryMelee, -0.3f, -0.3f, -0.3f, -0.3f, true);
-                                    UtilsCT_ModifyUnitDPS(i, militaryRanged, -0.3f, -0.3f, -0.3f, -0.3f, false);
+                                    if (!bBaseCutDone)
+                                    {
+                                        UtilsCT_ModifyUnitDPS(i, militaryMelee, -0.3f, -0.3f, -0.3f, -0.3f, true);
+                                        UtilsCT_ModifyUnitDPS(i, militaryRanged, -0.3f, -0.3f, -0.3f, -0.3f, false);
+                                    }
                                     
                                     UtilsCT_SetDPSPopCheckToggle(0.10f, militaryMelee, i, j, 40, true);
                                     UtilsCT_SetDPSPopCheckToggle(0.05f, militaryMelee, i, j, 50, true);
@@ -676,6 +692,7 @@ using System.Collections.Generic;
                                     UtilsCT_SetDPSPopCheckToggle(0.05f, militaryRanged, i, j, 60, false);
                                     UtilsCT_SetDPSPopCheckToggle(0.10f, militaryRanged, i, j, 70, false);
                                 }
+                                bBaseCutDone = true;
                             }
                         }
                     }

@@ -97,9 +97,9 @@ public class RMScriptTests
         RMScript map = Run("CoopPlayerID=2 EnemyTeamID=2 " + variables);
         foreach (int ai in new[] { 3, 4 })
         {
-            // Two humans, each with a cut of the four DPS fields of the two melee and four ranged protos.
+            // Two humans, but one cut of the four DPS fields of the two melee and four ranged protos.
             IEnumerable<TriggerPart> cuts = Named(map, "UtilsCT_ModifyUnitDPS_P" + ai).SelectMany(t => t.Effects);
-            Assert.Equal(2 * 6 * 4, cuts.Count(e => Has(e, "Delta", cut)));
+            Assert.Equal(6 * 4, cuts.Count(e => Has(e, "Delta", cut)));
             foreach (int human in new[] { 1, 2 })
             {
                 foreach (var field in new[] { ModifyProtoUnitFields.MeleeDPS1, ModifyProtoUnitFields.RangedDPS1 })
