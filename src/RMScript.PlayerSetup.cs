@@ -47,33 +47,33 @@ public partial class RMScript : RandomMap
 		UtilsCH_EnableUnitTypeBySuffix(playerId, "WallStraight2");
 		UtilsCH_EnableUnitTypeBySuffix(playerId, "WallStraight5");
 		UtilsCH_EnableUnitTypeBySuffix(playerId, "WallGate");
-		TriggerEffect_SetTechStatus(playerId,TechTreeId["TechTower2"], 2);
-		TriggerEffect_SetTechStatus(playerId,TechTreeId["TechArmorWall1"], 2);
-		TriggerEffect_SetTechStatus(playerId,TechTreeId["TechArmorWall2"], 2);
-		TriggerEffect_SetTechStatus(playerId,TechTreeId["TechMarketTribute1"], 2);
-		TriggerEffect_SetTechStatus(playerId,TechTreeId["TechMarketTribute2"], 2);
+		TriggerEffect_SetTechStatus(playerId,TechTreeId["TechTower2"], (int)TechTriggerState.TechTriggerState_Completed);
+		TriggerEffect_SetTechStatus(playerId,TechTreeId["TechArmorWall1"], (int)TechTriggerState.TechTriggerState_Completed);
+		TriggerEffect_SetTechStatus(playerId,TechTreeId["TechArmorWall2"], (int)TechTriggerState.TechTriggerState_Completed);
+		TriggerEffect_SetTechStatus(playerId,TechTreeId["TechMarketTribute1"], (int)TechTriggerState.TechTriggerState_Completed);
+		TriggerEffect_SetTechStatus(playerId,TechTreeId["TechMarketTribute2"], (int)TechTriggerState.TechTriggerState_Completed);
 		// Effect
-		CreateTrigger("Force_Age_4_P" + playerId, true, true, false, 4, false, false);
+		CreateTrigger("Force_Age_4_P" + playerId, true, true, false, (int)TriggerCondition.ConditionType_Timer, false, false);
 
 		//----------------------------------------------------------------------------
 		// BRING IN ALL AGES
 		//----------------------------------------------------------------------------
-		TriggerEffect_SetTechStatus(playerId,UtilsCH_GetAgeTechID(playerId, 1), 2);
-		TriggerEffect_SetTechStatus(playerId,UtilsCH_GetAgeTechID(playerId, 2), 2);
-		TriggerEffect_SetTechStatus(playerId,UtilsCH_GetAgeTechID(playerId, 3), 2);
-		TriggerEffect_SetTechStatus(playerId,UtilsCH_GetAgeTechID(playerId, 4), 2);
+		TriggerEffect_SetTechStatus(playerId,UtilsCH_GetAgeTechID(playerId, 1), (int)TechTriggerState.TechTriggerState_Completed);
+		TriggerEffect_SetTechStatus(playerId,UtilsCH_GetAgeTechID(playerId, 2), (int)TechTriggerState.TechTriggerState_Completed);
+		TriggerEffect_SetTechStatus(playerId,UtilsCH_GetAgeTechID(playerId, 3), (int)TechTriggerState.TechTriggerState_Completed);
+		TriggerEffect_SetTechStatus(playerId,UtilsCH_GetAgeTechID(playerId, 4), (int)TechTriggerState.TechTriggerState_Completed);
 
 		//----------------------------------------------------------------------------
 		// FORCE PLAYERS
 		//----------------------------------------------------------------------------
 		if (playerId == _mainPlayerId)
 		{
-			TriggerEffect_SetTechStatus(playerId,TechTreeId["RomanTechSlinger_Upgrade1"], 2);
-			TriggerEffect_SetTechStatus(playerId,TechTreeId["RomanTechBowman_Upgrade1"], 2);
-			TriggerEffect_SetTechStatus(playerId,TechTreeId["RomanTechHorseman_Upgrade1"], 2);
-			TriggerEffect_SetTechStatus(playerId,TechTreeId["RomanTechBatteringRam_Upgrade1"], 2);
-			TriggerEffect_SetTechStatus(playerId,TechTreeId["RomanTechScorpio_Upgrade1"], 2);
-			TriggerEffect_SetTechStatus(playerId, TechTreeId["RomanTechOnager_Upgrade1"], 2);
+			TriggerEffect_SetTechStatus(playerId,TechTreeId["RomanTechSlinger_Upgrade1"], (int)TechTriggerState.TechTriggerState_Completed);
+			TriggerEffect_SetTechStatus(playerId,TechTreeId["RomanTechBowman_Upgrade1"], (int)TechTriggerState.TechTriggerState_Completed);
+			TriggerEffect_SetTechStatus(playerId,TechTreeId["RomanTechHorseman_Upgrade1"], (int)TechTriggerState.TechTriggerState_Completed);
+			TriggerEffect_SetTechStatus(playerId,TechTreeId["RomanTechBatteringRam_Upgrade1"], (int)TechTriggerState.TechTriggerState_Completed);
+			TriggerEffect_SetTechStatus(playerId,TechTreeId["RomanTechScorpio_Upgrade1"], (int)TechTriggerState.TechTriggerState_Completed);
+			TriggerEffect_SetTechStatus(playerId, TechTreeId["RomanTechOnager_Upgrade1"], (int)TechTriggerState.TechTriggerState_Completed);
 			TriggerEffect_SetTechStatus(playerId, TechTreeId["TechMeleeArmor1"], 1);
 			TriggerEffect_SetTechStatus(playerId, TechTreeId["TechMeleeArmor2"], 1);
 			TriggerEffect_SetTechStatus(playerId, TechTreeId["TechMeleeArmor3"], 1);
