@@ -818,9 +818,7 @@ using System.Collections.Generic;
         /// </summary>
         private void ForcePlayerAgeUp(int playerId, int age, bool upgradeTech) {
             if (upgradeTech) {
-                TechLevelSet ageL3 = new TechLevelSet(age);
-
-                UtilsCH_UpgradeTech(playerId, ageL3, 0.0f);
+                UtilsCH_UpgradeTech(playerId, new TechLevelSet(age), 0.0f);
             }
 
             if (age < 1) return;
